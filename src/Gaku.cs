@@ -4,7 +4,7 @@ public class Gaku : Character
 {
     [Header ("Personal")]
     public bool isActivePassive;
-    public int atkBuff;
+    public int atkBuff = 50;
 
 
     /// <summary>

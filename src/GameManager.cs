@@ -195,6 +195,10 @@ public class GameManager : MonoBehaviour {
         int index = Random.Range(0, list.Count);
         int skillId = list[index];
         ButtonEvent(skillId);
+        // A silence roll that missed opens no choice, so the computer chooses again, as a player would.
+        if (activeCharacter.data.skillTarget[skillId] == Target.Silent && !isSilent) {
+            Invoke("AIMove", 2f);
+        }
 
         print(activeCharacter);
         print(activeCharacter.skillNames[skillId]);
@@ -269,7 +273,8 @@ public class GameManager : MonoBehaviour {
     void BattleAOE(Character[] target) {
         SetUpBattle();
         activeCharacter.SkillAOE(target);
-        activeCharacter.LatePassive(target);
+        activeCharacter.ResetSilent();
+        activeCharacter.LatePassive();
         activeCharacter.SetTurn(false);
         
         foreach (Character character in chars) {
