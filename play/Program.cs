@@ -90,7 +90,7 @@ public static class Play
             case "click":
             case "hover":
             case "pick":
-                return "nothing shown is called " + arg + "\n" + Screen();
+                return "nothing shown and unlocked is called " + arg + "\n" + Screen();
             default:
                 return help;
         }

@@ -157,13 +157,43 @@ public class JobTests
         Do("click II.Rain");
         Assert.Equal(new[] { 1000, 1000, 600, 500 }, GameManager.GMInstance.chars.Select(c => c.hp));
         Do("wait");
+        C(2).hp = 900;
         C(2).master2 = 60;
+        C(2).skillLeft[0] = 1;
         Do("click II.Thorns");
-        Assert.Equal(new[] { 900, 1000, 500, 500 }, GameManager.GMInstance.chars.Select(c => c.hp));
+        Assert.Equal(new[] { 900, 950, 500, 500 }, GameManager.GMInstance.chars.Select(c => c.hp));
+        Assert.Equal(0, C(2).skillLeft[0]);
         Do("wait");
         C(3).master3 = 40;
         Do("click III.Recover");
         Assert.Equal(815, C(3).hp);
+    }
+
+    /// <summary>
+    /// Each fighter's skills 1 to 3, played with every roll certain: E marks the enemies, A the allies,
+    /// X opens the silence choice, and S, W and L resolve at once on self, all enemies or all allies.
+    /// </summary>
+    [Fact]
+    public void EverySkillReachesItsTargets()
+    {
+        string[] expected = { "Atera EEE", "Baro ESE", "Besty EEE", "Eden SEE", "Gaku EEA", "Hina EWE", "Iris EEX", "Mia AWA", "Miso ALA", "Negi XEE", "Noah EES", "Shinpei EEE" };
+        string[] played = expected.Select(row => row.Split(' ')[0] + " " + string.Concat(Enumerable.Range(1, 3).Select(skill =>
+        {
+            Battle(row.Split(' ')[0], "Noah", "Besty", "Noah");
+            C(1).master1 = C(1).master2 = C(1).master3 = 100;
+            string screen = Do("click " + C(1).skillNames[skill]);
+            string marked = Numbers(screen, "TARGET"), logged = Numbers(screen, "\n    ");
+            char kind = marked == "24" ? 'E' : marked == "13" ? 'A' : screen.Contains("[Skill 1]") ? 'X'
+                : logged == "1" ? 'S' : logged == "124" ? 'W' : logged == "13" ? 'L' : '?';
+            Do(kind == 'X' ? "click Skill 1" : "wait", kind == 'A' ? "target 3" : "target 2");
+            return kind;
+        }))).ToArray();
+        Assert.Equal(expected, played);
+    }
+
+    static string Numbers(string screen, string after)
+    {
+        return string.Concat(Regex.Matches(screen, @"^(\d) [^\n]*" + after, RegexOptions.Multiline).Select(m => m.Groups[1].Value));
     }
 
     [Fact]
