@@ -68,10 +68,6 @@ namespace UnityEngine
                     behaviour.Call("Awake");
                 }
             }
-            for (int i = 0; i < gameObject.transform.childCount; i++)
-            {
-                Wake(gameObject.transform.GetChild(i).gameObject);
-            }
         }
 
         /// <summary>

@@ -24,10 +24,14 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject source = original as GameObject ?? (original as Component).gameObject;
+            int first = Engine.objects.Count;
             GameObject copy = source.CopyTree(null);
             copy.transform.position = position;
             copy.transform.rotation = rotation;
-            Engine.Wake(copy);
+            foreach (GameObject created in Engine.objects.Skip(first).ToArray())
+            {
+                Engine.Wake(created);
+            }
             return original is GameObject ? copy as T : copy.GetComponent<T>();
         }
 
