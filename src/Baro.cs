@@ -30,7 +30,7 @@ public class Baro : Character
         }
 
         anim.SetTrigger("attack");
-        if (Random.Range(0,100) < 80 + master2) 
+        if (Random.Range(0,100) < 80 + master1) 
         {
             target.LostHP(atk);
             AudioManager.AMInstance.PlaySound(data.clips[1],1);

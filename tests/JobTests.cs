@@ -145,6 +145,11 @@ public class JobTests
         float time = Engine.time;
         Assert.Contains("Character 2's Turn (P2)", Do("wait"));
         Assert.Equal(time + 2, Engine.time);
+        Battle("Baro", "Atera");
+        C(1).master1 = 20;
+        C(1).master2 = -80;
+        Do("click I.Reckless Blow", "target 2");
+        Assert.Equal(925, C(2).hp);
     }
 
     [Fact]
