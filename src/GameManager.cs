@@ -439,9 +439,8 @@ public class GameManager : MonoBehaviour {
     public void ButtonEventSilent(int skill, int skillIndex) {
         activeCharacter.silentSkill = skill;
         activeCharacter.skillIndex = skillIndex;
-        // 0 is the first Target value; only then are enemy targets enabled for the click or AI
-        // pick.
-        if (activeCharacter.data.skillTarget[skillIndex] == 0) {
+        // Only an Enemy skill enables targets, the enemies, for the click or AI pick.
+        if (activeCharacter.data.skillTarget[skillIndex] == Target.Enemy) {
             foreach (Character character in chars) {
                 int enemyTeam = ((turnIndex % 2) + 1);
                 if (character.team != enemyTeam && !character.isDeath) {

@@ -1,5 +1,5 @@
 /// <summary>
-/// Who a skill can target. Enemy must stay first: ButtonEventSilent reads 0 as enemies.
+/// Who a skill can target.
 /// </summary>
 public enum Target
 {
