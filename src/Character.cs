@@ -339,7 +339,7 @@ public class Character : MonoBehaviour
     public virtual void KillPassive() // passive ตอนฆ่า 1 ครั้ง
     {}
 
-    public virtual void LatePassiveCounter(Character target)
+    public virtual void LatePassiveCounter(Character attacker)
     {}
 
     public virtual void LatePassive(Character[] target)

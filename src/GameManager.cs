@@ -332,8 +332,8 @@ public class GameManager : MonoBehaviour {
                 foreach (Character character in chars) {
                     // Team of the mover is (turnIndex % 2) + 1 due to the alternating spawn.
                     // Example: turnIndex 2 gives 1, so team 2 fighters are targeted.
-                    int enemyTeam = ((turnIndex % 2) + 1);
-                    if (character.team != enemyTeam && !character.isDeath) {
+                    int allyTeam = ((turnIndex % 2) + 1);
+                    if (character.team != allyTeam && !character.isDeath) {
                         character.SetTarget(true);
                     }
                 }
@@ -363,8 +363,8 @@ public class GameManager : MonoBehaviour {
             case Target.AE:
                 List<Character> targetListAE = new List<Character>();
                 foreach (Character character in chars) {
-                    int enemyTeam = ((turnIndex % 2) + 1);
-                    if (character.team != enemyTeam && !character.isDeath) {
+                    int allyTeam = ((turnIndex % 2) + 1);
+                    if (character.team != allyTeam && !character.isDeath) {
                         targetListAE.Add(character);
                         character.SetTarget(true);
                     }
@@ -442,8 +442,8 @@ public class GameManager : MonoBehaviour {
         // Only an Enemy skill enables targets, the enemies, for the click or AI pick.
         if (activeCharacter.data.skillTarget[skillIndex] == Target.Enemy) {
             foreach (Character character in chars) {
-                int enemyTeam = ((turnIndex % 2) + 1);
-                if (character.team != enemyTeam && !character.isDeath) {
+                int allyTeam = ((turnIndex % 2) + 1);
+                if (character.team != allyTeam && !character.isDeath) {
                     character.SetTarget(true);
                 }
             }

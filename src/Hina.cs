@@ -61,15 +61,15 @@ public class Hina : Character
         if(allies.Count > 0)
         {
             // Upper bound is exclusive for ints, so every index is valid.
-            Character enemy = allies[Random.Range(0,allies.Count)];
+            Character ally = allies[Random.Range(0,allies.Count)];
             if (Random.Range(0,100) < 80 + master3) 
             {
-                enemy.LostHP(atk, this);
+                ally.LostHP(atk, this);
                 AudioManager.AMInstance.PlaySound(data.clips[3],1);
             }
             else
             {
-                enemy.LostHP(0);
+                ally.LostHP(0);
             }
         }
         anim.SetTrigger("attack");

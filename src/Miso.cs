@@ -5,11 +5,11 @@ public class Miso : Character
     /// <summary>
     /// Only enemies take the 50 damage, which def may reduce.
     /// </summary>
-    public override void LatePassiveCounter(Character target)
+    public override void LatePassiveCounter(Character attacker)
     {
-        if(!(target.team == team))
+        if(!(attacker.team == team))
         {
-            target.LostHP(50);
+            attacker.LostHP(50);
         }
     }
 
