@@ -85,7 +85,7 @@ public class Character : MonoBehaviour
     {
         hpText.text = hp.ToString() + "/" + data.maxHP;
         // Cast to float so the fill is a fraction, e.g. 250/1000 gives 0.25.
-        hpBar.fillAmount =  (float)hp/(float)data.maxHP;
+        hpBar.fillAmount =  (float)hp/data.maxHP;
     }
 
     /// <summary>
